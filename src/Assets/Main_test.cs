@@ -148,13 +148,13 @@ public class Main : MonoBehaviour
 			switch (UnityEngine.Random.Range(0, 3))
 			{
 			case 0:
-				Audio_BGM = Audios.Instance.GetAudio(Audios.Name.BGM_0, immediately: false, DontDestroyOnLoad: true);
+				Audio_BGM = Audios.Instance.GetAudio(Audios.Name.BGM_0, inContainer: false, loop: true);
 				break;
 			case 1:
-				Audio_BGM = Audios.Instance.GetAudio(Audios.Name.BGM_1, immediately: false, DontDestroyOnLoad: true);
+				Audio_BGM = Audios.Instance.GetAudio(Audios.Name.BGM_1, inContainer: false, loop: true);
 				break;
 			case 2:
-				Audio_BGM = Audios.Instance.GetAudio(Audios.Name.BGM_2, immediately: false, DontDestroyOnLoad: true);
+				Audio_BGM = Audios.Instance.GetAudio(Audios.Name.BGM_2, inContainer: false, loop: true);
 				break;
 			}
 		}
@@ -389,7 +389,7 @@ public class Main : MonoBehaviour
 			PlayerData.Instance.CurrentLevelData.DiskLocked = false;
 			Energy.fillAmount = 1f;
 		}
-		UIEventScript.SetRollLocked(lockNow: false);
+		UIEventScript.SetRollLocked(locked: false);
 		UIEventScript.PrepareCountDownNumber = 3;
 		UpdateTimeBarText();
 		UpdateLevelBarText();
