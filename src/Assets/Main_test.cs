@@ -294,6 +294,7 @@ public class Main : MonoBehaviour
 		{
 			PlayerData.Instance.CurrentLevelData.UnlockTimes++;
 			PlayerData.Instance.CurrentLevelData.UnSavedUnlockTimes++;
+			UpdateUnlockTimesBarText();
 		}
 		if (UnityEngine.Random.Range(0, 2) == 0)
 		{
@@ -394,6 +395,7 @@ public class Main : MonoBehaviour
 		UpdateTimeBarText();
 		UpdateLevelBarText();
 		UpdateStepBarText();
+		UpdateUnlockTimesBarText();
 		InitHardMode();
 	}
 
