@@ -1018,7 +1018,7 @@ public class UIEvent : MonoBehaviour
         int waste = PlayerData.Instance.CurrentLevelData.ElapsedStep - PlayerData.Instance.BestStep;
         if(waste < 0) waste = 0;
 
-        PlayerData.Instance.WasteTime.AddTime(PlayerData.Instance.CurrentLevelData.UnSavedElapsedTime);
+        PlayerData.Instance.WasteTime = PlayerData.Instance.WasteTime.SumTime(PlayerData.Instance.WasteTime, PlayerData.Instance.CurrentLevelData.UnSavedElapsedTime);
 
         PlayerData.Instance.CurrentLevelData.UnSavedReset();
 

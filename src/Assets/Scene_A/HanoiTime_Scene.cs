@@ -43,7 +43,7 @@ public class HanoiTime
     {
         set {
             seconds = value % 86400;
-            days = UnityEngine.Mathf.FloorToInt(value / 86400);
+            days += UnityEngine.Mathf.FloorToInt(value / 86400);
             years = UnityEngine.Mathf.FloorToInt(days / 365);
         }
         get

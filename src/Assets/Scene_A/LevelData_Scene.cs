@@ -9,7 +9,7 @@ public class LevelData
     public LevelData()
     {
         ElapsedTime = new HanoiTime();
-        ElapsedTime.StringToTime(PlayerPrefs.GetString(PlayerData.InfoBarKey.ElapsedTime.ToString(), "0,0,0"));
+        ElapsedTime.StringToTime(PlayerPrefs.GetString(PlayerData.Instance.GetDataKey(PlayerData.InfoBarKey.ElapsedTime), "0,0,0"));
 
         UnSavedElapsedTime = new HanoiTime();
     }

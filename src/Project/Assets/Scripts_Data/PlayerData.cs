@@ -408,7 +408,7 @@ public class PlayerData
 		
 		Instance.MoveTimes += Instance.CurrentLevelData.UnSavedElapsedStep;
 		Instance.UnlockTimes += Instance.CurrentLevelData.UnSavedUnlockTimes;
-		Instance.WasteTime.AddTime( Instance.CurrentLevelData.UnSavedElapsedTime );
+		Instance.WasteTime = Instance.WasteTime.SumTime( Instance.WasteTime, Instance.CurrentLevelData.UnSavedElapsedTime );
 		Instance.CurrentLevelData.UnSavedReset();
 	}
 	
