@@ -43,17 +43,45 @@ public class ReflectionTest : MonoBehaviour
     public string SerializeToJson(System.Type type, object dataInstance )
     {
         PropertyInfo[] propertyInfoArray = type.GetProperties();
+        string jsonStr = "{";
         for (int i = 0; i < propertyInfoArray.Length; i++)
         {
             Debug.Log(propertyInfoArray[i].Name + " : " + propertyInfoArray[i].GetValue(dataInstance, null) + "   " + propertyInfoArray[i].PropertyType + "   " + propertyInfoArray[i].PropertyType.IsPrimitive);
+            object value = propertyInfoArray[i].GetValue(dataInstance, null);
+            jsonStr += (i > 0 ? "," : "") + "\"" + propertyInfoArray[i].Name + "\":";
             if (!propertyInfoArray[i].PropertyType.IsPrimitive)
-            { SerializeToJson(propertyInfoArray[i].PropertyType, propertyInfoArray[i].GetValue(dataInstance, null)); }
+            { jsonStr += value == null ? "null" : SerializeToJson(propertyInfoArray[i].PropertyType, value); }
+            else
+            { jsonStr += System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture).ToLowerInvariant(); }
         }
-        return string.Empty;
+        return jsonStr + "}";
     }
     public void DeSerializeToInstance<T>(string jsonStr, T instance )
     {
-
+        int index = jsonStr.IndexOf('{') + 1;
+        while (jsonStr[index] == '"')
+        {
+            int nameEnd = jsonStr.IndexOf('"', index + 1);
+            PropertyInfo propertyInfo = instance.GetType().GetProperty(jsonStr.Substring(index + 1, nameEnd - index - 1));
+            int valueStart = nameEnd + 2;
+            int valueEnd = valueStart;
+            for (int depth = 0; depth > 0 || (jsonStr[valueEnd] != ',' && jsonStr[valueEnd] != '}'); valueEnd++)
+            {
+                depth += jsonStr[valueEnd] == '{' ? 1 : jsonStr[valueEnd] == '}' ? -1 : 0;
+            }
+            string value = jsonStr.Substring(valueStart, valueEnd - valueStart);
+            if (value == "null")
+            { propertyInfo.SetValue(instance, null, null); }
+            else if (value.StartsWith("{"))
+            {
+                object subInstance = propertyInfo.GetValue(instance, null) ?? System.Activator.CreateInstance(propertyInfo.PropertyType);
+                DeSerializeToInstance(value, subInstance);
+                propertyInfo.SetValue(instance, subInstance, null);
+            }
+            else
+            { propertyInfo.SetValue(instance, System.Convert.ChangeType(value, propertyInfo.PropertyType, System.Globalization.CultureInfo.InvariantCulture), null); }
+            index = jsonStr[valueEnd] == ',' ? valueEnd + 1 : valueEnd;
+        }
     }
     void Update()
     {
