@@ -195,10 +195,8 @@ namespace UnityEngine
             }
             if (obj is Component component)
             {
-                component.destroyed = true;
                 component.gameObject.components.Remove(component);
-                behaviours.Remove(component as MonoBehaviour);
-                invocations.RemoveAll(invocation => ReferenceEquals(invocation.Behaviour, component));
+                Forget(component);
                 return;
             }
             GameObject gameObject = (GameObject)obj;
@@ -211,11 +209,19 @@ namespace UnityEngine
             keptRoots.Remove(gameObject.transform);
             foreach (Component part in gameObject.components)
             {
-                part.destroyed = true;
-                behaviours.Remove(part as MonoBehaviour);
-                invocations.RemoveAll(invocation => ReferenceEquals(invocation.Behaviour, part));
+                Forget(part);
             }
             gameObject.destroyed = true;
+        }
+
+        /// <summary>
+        /// A destroyed component: equal to null, its script and its invokes no longer run.
+        /// </summary>
+        private static void Forget(Component component)
+        {
+            component.destroyed = true;
+            behaviours.Remove(component as MonoBehaviour);
+            invocations.RemoveAll(invocation => ReferenceEquals(invocation.Behaviour, component));
         }
 
         internal static void DontDestroyOnLoad(Object target)
