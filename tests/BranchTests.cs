@@ -72,13 +72,19 @@ public class BranchTests : IDisposable
     }
 
     [Fact]
-    public void ALockedGameSavedAndContinuedIsStillLocked()
+    public void ALockedGameSavedAndContinuedStillLocksTheLockedDisk()
     {
-        game.Run([.. HardMode, "wait 121", "click Canvas/ButtonContainer/BackMainMenu/Button", "click Canvas/PanelContainer/BackToMenu/Btn_Ok"]);
+        string[] backToMenu = ["click Canvas/ButtonContainer/BackMainMenu/Button", "click Canvas/PanelContainer/BackToMenu/Btn_Ok"];
+        game.Run([.. HardMode, "wait 121", .. backToMenu]);
         string[] screens = Screens(game.Run("click Canvas/ButtonContainer/Continue", "show"));
         Assert.Contains("pillar A: 3 DiskC, 2 DiskC, 1 DiskLock\n", screens[0]);
         Assert.Matches("unlock arrow over [BC]\n", screens[0]);
         Assert.Contains("Energy/Value: none, fill 0.32\n", screens[0]);
+        string arrow = Regex.Match(screens[0], "unlock arrow over ([BC])").Groups[1].Value;
+        string other = arrow == "B" ? "C" : "B";
+        screens = Screens(game.Run(["click Canvas/ButtonContainer/Continue", "wait 4", .. Move("A", other), .. Move("A", arrow), .. backToMenu, "click Canvas/ButtonContainer/Continue", "show"]));
+        Assert.Contains("pillar " + other + ": 1 DiskLock\n", screens[0]);
+        Assert.Contains("pillar " + arrow + ": 2 DiskC\n", screens[0]);
     }
 
     [Fact]

@@ -494,7 +494,7 @@ public class Main : MonoBehaviour
 				{
 					UnlockDisk();
 				}
-				else
+				else if (material3.name.Contains(DiskMaterialLock.name))
 				{
 					PlayerData.Instance.CurrentLevelData.LockedStack = stack;
 				}
