@@ -206,6 +206,10 @@ public class JobTests : IDisposable
         Assert.Contains("camera: (0.00, 1.00, -5.00)", screens[2]);
         Assert.Contains("camera: (0.00, 1.00, -3.00)", screens[3]);
         Assert.Contains("camera: (0.00, 1.00, -14.00)", screens[4]);
+        File.WriteAllText(game.PrefsFile, "CurrentLevel\tint\t40\nUnlockLevel\tint\t40\n");
+        string[] reset = ["click Canvas/ButtonContainer/ResetGame/Button", "click Canvas/PanelContainer/ResetGame/Btn_Ok", "wait 4"];
+        screens = Screens(game.Run([Start, "wait 4", .. reset, .. reset, "drag 0 -1000", "show"]));
+        Assert.Contains("camera: (0.00, 18.75, -10.00)", screens[0]);
     }
 
     [Fact]

@@ -734,7 +734,7 @@ public class UIEvent : MonoBehaviour
 
         MainScript.UnlockDisk(false);
 
-        float  maxY                     = CameraControlScript.MaxY * ((float)PlayerData.Instance.CurrentLevel / 32);
+        float  maxY                     = CameraControlScript.OriginalMaxY * ((float)PlayerData.Instance.CurrentLevel / 32);
         if(maxY < 15)
             maxY = 15;
         

@@ -9,6 +9,8 @@ public class CameraControl : MonoBehaviour
     private GameObject Plates;
     public Vector3 TargetPoint;
     public float MaxY;
+    [HideInInspector]
+    public float OriginalMaxY;
     public float InchingCheck;
     UIEvent UIEventScrpit;
     /// <summary>
@@ -21,6 +23,7 @@ public class CameraControl : MonoBehaviour
     {
         UIEventScrpit = GameObject.Find("Canvas").GetComponent<UIEvent>();
         Plates = GameObject.Find("Hanoi/Plates").gameObject;
+        OriginalMaxY = MaxY;
     }
 
     // Update is called once per frame
