@@ -51,11 +51,7 @@ public static class Program
                 Input.mouseScrollDelta = new Vector2(0f, Number(words[1]));
                 Player.Frame();
                 break;
-            case "pinch":
-                float distance = Number(words[1]);
-                Input.touches = new[] { new Touch(), new Touch { rawPosition = new Vector2(100f, 0f), position = new Vector2(100f + distance, 0f), deltaPosition = new Vector2(distance, 0f) } };
-                Player.Frame();
-                break;
+            case "pinch": Pinch(Number(words[1])); break;
             case "hover": Hover(words[1]); break;
             case "press": Press(words[1], Number(words[2])); break;
             case "wait": Wait(Number(words[1])); break;
@@ -140,6 +136,19 @@ public static class Program
         }
         Input.mouseButtonUp = true;
         Player.Frame();
+    }
+
+    /// <summary>
+    /// Two fingers: the second moves away from the first by the distance over ten frames, then both are held still ten frames.
+    /// </summary>
+    private static void Pinch(float distance)
+    {
+        for (int i = 1; i <= 20; i++)
+        {
+            float step = i <= 10 ? distance / 10f : 0f;
+            Input.touches = new[] { new Touch(), new Touch { rawPosition = new Vector2(100f, 0f), position = new Vector2(100f + distance * Math.Min(i, 10) / 10f, 0f), deltaPosition = new Vector2(step, 0f) } };
+            Player.Frame();
+        }
     }
 
     private static void Hover(string path)

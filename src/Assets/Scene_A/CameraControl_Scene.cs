@@ -77,8 +77,8 @@ public class CameraControl : MonoBehaviour
                 SuperDebug.Info("deltaPosition[0]", Input.touches[0].deltaPosition),
                 SuperDebug.Info("deltaPosition[1]", Input.touches[1].deltaPosition));
 
-            float prevTouchDis = Vector2.Distance(Input.touches[0].rawPosition,
-                Input.touches[1].rawPosition);
+            float prevTouchDis = Vector2.Distance(Input.touches[0].position - Input.touches[0].deltaPosition,
+                Input.touches[1].position - Input.touches[1].deltaPosition);
             float currentTouchDis = Vector2.Distance(Input.touches[0].position,
                 Input.touches[1].position);
 
