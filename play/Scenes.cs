@@ -37,7 +37,7 @@ public static class Scenes
         BuildSharedPanels();
         GameObject mountain = BuildScenery();
         At("Main Camera", typeof(Camera)).transform.position = new Vector3(0f, 4.5f, -10f);
-        StartSceen startScreen = At("StartScreen", typeof(StartSceen)).GetComponent<StartSceen>();
+        StartScreen startScreen = At("StartScreen", typeof(StartScreen)).GetComponent<StartScreen>();
         startScreen.Mountain = mountain;
         startScreen.ContinueBtn = At("Canvas/ButtonContainer/Continue").GetComponent<Button>();
         startScreen.RankingBtn = At("Canvas/ButtonContainer/Ranking").GetComponent<Button>();

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class StartSceen : MonoBehaviour {
+public class StartScreen : MonoBehaviour {
     public GameObject Mountain;
     public Button ContinueBtn;
     public Button RankingBtn;
