@@ -319,8 +319,10 @@ public class Main : MonoBehaviour
 			PlayerData.Instance.EnergyRecovering = true;
 			Audio_Recover.volume = PlayerData.Instance.SoundVolume;
 			Audio_Recover.Play();
-			InvokeRepeating("RecoveringEnergy", 0f, 0.001f);
-			InvokeRepeating("RecoveringEnergy", 0f, 0.001f);
+			if (!IsInvoking("RecoveringEnergy"))
+			{
+				InvokeRepeating("RecoveringEnergy", 0f, 0.001f);
+			}
 		}
 	}
 
