@@ -295,16 +295,16 @@ public class Main : MonoBehaviour
 			PlayerData.Instance.CurrentLevelData.UnlockTimes++;
 			PlayerData.Instance.CurrentLevelData.UnSavedUnlockTimes++;
 			UpdateUnlockTimesBarText();
-		}
-		if (UnityEngine.Random.Range(0, 2) == 0)
-		{
-			PlayerData.Instance.ForzenBall++;
-			UIEventScript.ForzenButtonIsActive();
-		}
-		else
-		{
-			PlayerData.Instance.RecoverBall++;
-			UIEventScript.RecoverButtonIsActive();
+			if (UnityEngine.Random.Range(0, 2) == 0)
+			{
+				PlayerData.Instance.ForzenBall++;
+				UIEventScript.ForzenButtonIsActive();
+			}
+			else
+			{
+				PlayerData.Instance.RecoverBall++;
+				UIEventScript.RecoverButtonIsActive();
+			}
 		}
 	}
 
