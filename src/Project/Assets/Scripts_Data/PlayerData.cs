@@ -194,7 +194,7 @@ public class PlayerData
 	
 	private int GetAchievementTarget( int achievementValue, int[] stack )
 	{
-		int target = stack[0];
+		int target = stack[ stack.Length - 1 ];
 		for( int i = 0; i < stack.Length; i ++ )
 		{
 			if( achievementValue < stack[ i ] )
