@@ -295,11 +295,6 @@ namespace UnityEngine
             get { return Player.FrameTime; }
         }
 
-        public static float fixedDeltaTime
-        {
-            get { return Player.FrameTime; }
-        }
-
         public static float realtimeSinceStartup
         {
             get { return (float)Player.Time; }

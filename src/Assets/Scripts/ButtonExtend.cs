@@ -32,7 +32,7 @@ public class ButtonExtend : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
                 elapsedTime = 0;
                 OnPress.Invoke();
             }
-            elapsedTime += Time.fixedDeltaTime;
+            elapsedTime += Time.deltaTime;
         }
     }
 
