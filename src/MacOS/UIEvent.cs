@@ -83,6 +83,7 @@ public class UIEvent : MonoBehaviour
                            unlockTimesAnimationCounter = 0,
                            wasteStepAnimationCounter = 0,
                            wasteTimeAnimationCounter = 0,
+                           wasteStepAnimationValue = 0,
                            animationElapsedStep = 0;
 
     Image                  SoundVolumeImage,
@@ -457,7 +458,10 @@ public class UIEvent : MonoBehaviour
             InvokeRepeating("AnimationAchievement_UnlockTimes", 0, 0.005f);
 
         if(achievementType == Achievement_WasteStep)
+        {
+            wasteStepAnimationValue = currentCompleted;
             InvokeRepeating("AnimationAchievement_WasteStep", 0, 0.005f);
+        }
 
         if(achievementType == Achievement_WasteTime)
             InvokeRepeating("AnimationAchievement_WasteTime", 0, 0.005f);
@@ -570,7 +574,7 @@ public class UIEvent : MonoBehaviour
     {
         AnimationAchievement(Achievement_WasteStep, wasteStepAnimationCounter, PlayerData.Instance.WasteStepTarget);
 
-        if(wasteStepAnimationCounter < PlayerData.Instance.WasteStep)
+        if(wasteStepAnimationCounter < wasteStepAnimationValue)
             wasteStepAnimationCounter++;
         else
         {
