@@ -102,11 +102,12 @@ public class BranchTests : IDisposable
     }
 
     [Fact]
-    public void ForzenStopsTheDrainForAMinuteWithACoolDownAndRecoverRefills()
+    public void ForzenStopsTheDrainForAMinuteWithACoolDownAndRecoverRefillsAndNeitherOutlivesTheScene()
     {
         File.WriteAllText(game.PrefsFile, "ForzenBall\tint\t2\nRecoverBall\tint\t1\n");
         string[] screens = Screens(game.Run([.. HardMode, "wait 10", "click Canvas/ButtonContainer/Forzen/Button", "show", "wait 30", "show", "wait 31", "show",
-            "click Canvas/ButtonContainer/Recover/Button", "wait 1", "show"]));
+            "click Canvas/ButtonContainer/Recover/Button", "wait 1", "show", "click Canvas/ButtonContainer/Forzen/Button", "click Canvas/ButtonContainer/BackMainMenu/Button",
+            "click Canvas/PanelContainer/BackToMenu/Btn_Ok", "click Canvas/ButtonContainer/Continue", "wait 4", "show", "wait 10", "show"]));
         Assert.Contains("Energy/Value: UI_Btn_Roll_Energy_Forzen,", screens[0]);
         Assert.Contains("sound: Forzen at 0.8\n", screens[0]);
         Assert.Contains("Energy/Value: UI_Btn_Roll_Energy_Forzen,", screens[1]);
@@ -116,5 +117,6 @@ public class BranchTests : IDisposable
         Assert.True(Energy(screens[2]) < Energy(screens[1]));
         Assert.Contains("sound: Recover at 0.8\n", screens[3]);
         Assert.Contains("Energy/Value: UI_Btn_Roll_Energy, fill 1\n", screens[3]);
+        Assert.True(Energy(screens[5]) < Energy(screens[4]));
     }
 }

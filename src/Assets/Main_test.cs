@@ -180,6 +180,8 @@ public class Main : MonoBehaviour
 		}
 		if (SceneManager.GetActiveScene().name == "Main")
 		{
+			PlayerData.Instance.EnergyForzen = false;
+			PlayerData.Instance.EnergyRecovering = false;
 			InitHanoi();
 			PlayerData.Instance.ContinueGame = true;
 		}
