@@ -142,6 +142,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Deg2Rad = (float)Math.PI / 180f;
+
         public static float Cos(float f)
         {
             return (float)Math.Cos(f);

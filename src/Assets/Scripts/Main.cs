@@ -92,24 +92,24 @@ public class Main : MonoBehaviour
 	{
 		if (DateTime.Now.Month == 1 || DateTime.Now.Month == 2 || DateTime.Now.Month == 12)
 		{
-			GameObject gameObject = GameObject.Find("Mountain").gameObject;
-			gameObject.GetComponent<MeshRenderer>().material.mainTexture = Resources.Load("Texture/Model/Mountain_Albed_Winter", typeof(Texture)) as Texture;
-			GameObject gameObject2 = GameObject.Find("Rocks").gameObject;
-			for (int i = 0; i < gameObject2.transform.childCount; i++)
+			GameObject mountain = GameObject.Find("Mountain").gameObject;
+			mountain.GetComponent<MeshRenderer>().material.mainTexture = Resources.Load("Texture/Model/Mountain_Albed_Winter", typeof(Texture)) as Texture;
+			GameObject rocks = GameObject.Find("Rocks").gameObject;
+			for (int i = 0; i < rocks.transform.childCount; i++)
 			{
-				GameObject gameObject3 = gameObject2.transform.GetChild(i).gameObject;
-				for (int j = 0; j < gameObject3.transform.childCount; j++)
+				GameObject rock = rocks.transform.GetChild(i).gameObject;
+				for (int j = 0; j < rock.transform.childCount; j++)
 				{
-					gameObject3.transform.GetChild(j).gameObject.SetActive(value: true);
+					rock.transform.GetChild(j).gameObject.SetActive(true);
 				}
 			}
-			GameObject gameObject4 = GameObject.Find("Trees").gameObject;
-			for (int k = 0; k < gameObject4.transform.childCount; k++)
+			GameObject trees = GameObject.Find("Trees").gameObject;
+			for (int k = 0; k < trees.transform.childCount; k++)
 			{
-				GameObject gameObject5 = gameObject4.transform.GetChild(k).gameObject;
-				for (int l = 0; l < gameObject5.transform.childCount; l++)
+				GameObject tree = trees.transform.GetChild(k).gameObject;
+				for (int l = 0; l < tree.transform.childCount; l++)
 				{
-					gameObject5.transform.GetChild(l).gameObject.SetActive(value: true);
+					tree.transform.GetChild(l).gameObject.SetActive(true);
 				}
 			}
 		}
@@ -125,23 +125,23 @@ public class Main : MonoBehaviour
 			BZone = Plates.transform.Find("BZone").gameObject;
 			CZone = Plates.transform.Find("CZone").gameObject;
 			BasePlateBounds = Plates.transform.Find("BasePlateBounds").gameObject;
-			OraginalDisk = (Resources.Load("Prefab/Disk", typeof(GameObject)) as GameObject);
+			OraginalDisk = Resources.Load("Prefab/Disk", typeof(GameObject)) as GameObject;
 			UnlockArrow = CZone.transform.Find("UnlockArrow").gameObject;
 			Audio_StackPushError = Audios.Instance.GetAudio(Audios.Name.StackPushError);
 			Audio_DiskDropdown = Audios.Instance.GetAudio(Audios.Name.DiskDropdown);
 			Audio_DiskPopup = Audios.Instance.GetAudio(Audios.Name.DiskPopup);
 			Audio_Recover = Audios.Instance.GetAudio(Audios.Name.Recover);
 			Audio_Forzen = Audios.Instance.GetAudio(Audios.Name.Forzen);
-			GameObject gameObject = GameObject.Find("Canvas");
-			InfoBarContainer = gameObject.transform.Find("InfoBarContainer").gameObject;
-			ButtonContainer = gameObject.transform.Find("ButtonContainer").gameObject;
+			GameObject canvas = GameObject.Find("Canvas");
+			InfoBarContainer = canvas.transform.Find("InfoBarContainer").gameObject;
+			ButtonContainer = canvas.transform.Find("ButtonContainer").gameObject;
 			LevelBarText = InfoBarContainer.transform.Find("Level/Text").GetComponent<Text>();
 			TimeBarText = InfoBarContainer.transform.Find("Time/Text").GetComponent<Text>();
 			StepBarText = InfoBarContainer.transform.Find("Step/Text").GetComponent<Text>();
 			Energy = ButtonContainer.transform.Find("Energy/Value").GetComponent<Image>();
-			DiskMaterialC = (Resources.Load("Materials/DiskC", typeof(Material)) as Material);
-			DiskMaterialLock = (Resources.Load("Materials/DiskLock", typeof(Material)) as Material);
-			UIEventScript = gameObject.GetComponent<UIEvent>();
+			DiskMaterialC = Resources.Load("Materials/DiskC", typeof(Material)) as Material;
+			DiskMaterialLock = Resources.Load("Materials/DiskLock", typeof(Material)) as Material;
+			UIEventScript = canvas.GetComponent<UIEvent>();
 		}
 		else
 		{
@@ -158,16 +158,16 @@ public class Main : MonoBehaviour
 				break;
 			}
 		}
-		float num = 9f / 16f;
+		float aspectRatio = 9f / 16f;
 		if (Application.platform == RuntimePlatform.WindowsPlayer)
 		{
-			float num2 = 1080f;
+			float height = 1080f;
 			if (Screen.currentResolution.height < 1080)
 			{
-				num2 = 720f;
+				height = 720f;
 			}
-			num2 -= 80f;
-			Screen.SetResolution((int)(num2 * num), (int)num2, fullscreen: false);
+			height -= 80f;
+			Screen.SetResolution((int)(height * aspectRatio), (int)height, fullscreen: false);
 		}
 		if (DontDestorySceneIsExist)
 		{
@@ -225,17 +225,17 @@ public class Main : MonoBehaviour
 		elapsedTimeCounter++;
 		if (PlayerData.Instance.Difficulty == 1 && !PlayerData.Instance.EnergyForzen)
 		{
-			Energy.fillAmount = (float)PlayerData.Instance.CurrentLevelData.CurrentEnergy / 9000f;
+			Energy.fillAmount = PlayerData.Instance.CurrentLevelData.CurrentEnergy / PlayerData.FullEnergy;
 			if (Energy.fillAmount <= 0f)
 			{
-				PlayerData.Instance.CurrentLevelData.CurrentEnergy = 9000f;
+				PlayerData.Instance.CurrentLevelData.CurrentEnergy = PlayerData.FullEnergy;
 				UIEventScript.ShowAccidentPanel();
 			}
 			if (!PlayerData.Instance.EnergyRecovering)
 			{
 				PlayerData.Instance.CurrentLevelData.CurrentEnergy -= 1f;
 			}
-			if ((float)PlayerData.Instance.CurrentLevelData.CurrentEnergy <= 3000f && !PlayerData.Instance.CurrentLevelData.DiskLocked && !PlayerData.Instance.EnergyRecovering)
+			if (PlayerData.Instance.CurrentLevelData.CurrentEnergy <= 3000f && !PlayerData.Instance.CurrentLevelData.DiskLocked && !PlayerData.Instance.EnergyRecovering)
 			{
 				LockDisk();
 				UIEventScript.PlayWarning();
@@ -248,7 +248,7 @@ public class Main : MonoBehaviour
 	{
 		PlayerData.Instance.CurrentLevelData.DiskLocked = true;
 		System.Random random = new System.Random((int)Time.realtimeSinceStartup * 10000);
-		LockStackPool[] array = new LockStackPool[6]
+		LockStackPool[] lockStackPools = new LockStackPool[6]
 		{
 			new LockStackPool(PlayerData.Instance.CurrentLevelData.StackA, PlayerData.Instance.CurrentLevelData.StackB),
 			new LockStackPool(PlayerData.Instance.CurrentLevelData.StackA, PlayerData.Instance.CurrentLevelData.StackC),
@@ -263,14 +263,14 @@ public class Main : MonoBehaviour
 			PlayerData.Instance.CurrentLevelData.UnlockStack = PlayerData.Instance.CurrentLevelData.StackB;
 			while (PlayerData.Instance.CurrentLevelData.LockedStack.Count <= 0)
 			{
-				int num = random.Next(0, 6);
-				PlayerData.Instance.CurrentLevelData.LockedStack = array[num].LockedStack;
-				PlayerData.Instance.CurrentLevelData.UnlockStack = array[num].UnlockStack;
+				int index = random.Next(0, 6);
+				PlayerData.Instance.CurrentLevelData.LockedStack = lockStackPools[index].LockedStack;
+				PlayerData.Instance.CurrentLevelData.UnlockStack = lockStackPools[index].UnlockStack;
 			}
 		}
 		PlayerData.Instance.CurrentLevelData.LockedDisk = PlayerData.Instance.CurrentLevelData.LockedStack.HanoiPeek();
 		PlayerData.Instance.CurrentLevelData.LockedDisk.GetComponent<MeshRenderer>().material = DiskMaterialLock;
-		UnlockArrow.SetActive(value: true);
+		UnlockArrow.SetActive(true);
 		UnlockArrow.transform.SetParent(PlayerData.Instance.CurrentLevelData.UnlockStack.stackZone);
 		UnlockArrow.transform.localPosition = new Vector3(0f, PlayerData.Instance.CurrentLevelData.UnlockStack.pillarTop.localPosition.y + 0.5f, 0f);
 	}
@@ -289,7 +289,7 @@ public class Main : MonoBehaviour
 		PlayerData.Instance.CurrentLevelData.LockedStack = null;
 		PlayerData.Instance.CurrentLevelData.UnlockStack = null;
 		PlayerData.Instance.CurrentLevelData.LockedDisk = null;
-		UnlockArrow.SetActive(value: false);
+		UnlockArrow.SetActive(false);
 		UIEventScript.StopWarning();
 		RecoverEnergy();
 		if (counterUnlockTimes)
@@ -312,7 +312,7 @@ public class Main : MonoBehaviour
 
 	public void RecoverEnergy()
 	{
-		if (!(PlayerData.Instance.CurrentLevelData.CurrentEnergy >= 9000f))
+		if (!(PlayerData.Instance.CurrentLevelData.CurrentEnergy >= PlayerData.FullEnergy))
 		{
 			if (PlayerData.Instance.EnergyForzen)
 			{
@@ -331,9 +331,9 @@ public class Main : MonoBehaviour
 	private void RecoveringEnergy()
 	{
 		PlayerData.Instance.CurrentLevelData.CurrentEnergy += 3f;
-		if (PlayerData.Instance.CurrentLevelData.CurrentEnergy >= 9000f)
+		if (PlayerData.Instance.CurrentLevelData.CurrentEnergy >= PlayerData.FullEnergy)
 		{
-			PlayerData.Instance.CurrentLevelData.CurrentEnergy = 9000f;
+			PlayerData.Instance.CurrentLevelData.CurrentEnergy = PlayerData.FullEnergy;
 			PlayerData.Instance.EnergyRecovering = false;
 			CancelInvoke("RecoveringEnergy");
 		}
@@ -347,11 +347,11 @@ public class Main : MonoBehaviour
 			if (!UIEventScript.BackMainMenuing && Input.GetMouseButtonUp(0) && !PanelIsVisible)
 			{
 				Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-				RaycastHit hitInfo = default(RaycastHit);
+				RaycastHit hitInfo;
 				if (Physics.Raycast(ray, out hitInfo))
 				{
-					ZoneCollider component = hitInfo.collider.GetComponent<ZoneCollider>();
-					switch (component.type)
+					ZoneCollider zoneCollider = hitInfo.collider.GetComponent<ZoneCollider>();
+					switch (zoneCollider.type)
 					{
 					case HanoiType.A:
 						stackTheDisk(PlayerData.Instance.CurrentLevelData.StackA, DiskMaterialC);
@@ -390,7 +390,7 @@ public class Main : MonoBehaviour
 			PlayerData.Instance.CurrentLevelData.CompletedDisk = 0;
 			PlayerData.Instance.CurrentLevelData.ElapsedStep = 0;
 			PlayerData.Instance.CurrentLevelData.ElapsedTime.Reset();
-			PlayerData.Instance.CurrentLevelData.CurrentEnergy = 9000f;
+			PlayerData.Instance.CurrentLevelData.CurrentEnergy = PlayerData.FullEnergy;
 			PlayerData.Instance.CurrentLevelData.DiskLocked = false;
 			Energy.fillAmount = 1f;
 		}
@@ -405,16 +405,16 @@ public class Main : MonoBehaviour
 
 	public void InitHardMode()
 	{
-		Transform transform = ButtonContainer.transform.Find("Energy");
-		Transform transform2 = ButtonContainer.transform.Find("Forzen");
-		Transform transform3 = ButtonContainer.transform.Find("Recover");
-		bool flag = PlayerData.Instance.Difficulty == 1;
-		transform.gameObject.SetActive(flag);
-		transform2.gameObject.SetActive(flag);
-		transform3.gameObject.SetActive(flag);
-		if (flag)
+		Transform energy = ButtonContainer.transform.Find("Energy");
+		Transform forzen = ButtonContainer.transform.Find("Forzen");
+		Transform recover = ButtonContainer.transform.Find("Recover");
+		bool hardMode = PlayerData.Instance.Difficulty == 1;
+		energy.gameObject.SetActive(hardMode);
+		forzen.gameObject.SetActive(hardMode);
+		recover.gameObject.SetActive(hardMode);
+		if (hardMode)
 		{
-			transform.Find("Value").GetComponent<Image>().fillAmount = (float)PlayerData.Instance.CurrentLevelData.CurrentEnergy / 9000f;
+			energy.Find("Value").GetComponent<Image>().fillAmount = PlayerData.Instance.CurrentLevelData.CurrentEnergy / PlayerData.FullEnergy;
 		}
 		else
 		{
@@ -424,21 +424,21 @@ public class Main : MonoBehaviour
 
 	private void AdjustTextWidth(Transform textBar)
 	{
-		Transform transform = textBar.Find("Bar");
-		Transform transform2 = textBar.Find("Text");
-		RectTransform component = transform2.GetComponent<RectTransform>();
-		Text component2 = transform2.GetComponent<Text>();
-		component.sizeDelta = new Vector2((float)component2.text.Length * 16f + 5f, component.rect.height);
-		RectTransform component3 = transform.GetComponent<RectTransform>();
-		component3.sizeDelta = new Vector2((float)component2.text.Length * 16f + 5f + 100f, component3.rect.height);
+		Transform bar = textBar.Find("Bar");
+		Transform textTransform = textBar.Find("Text");
+		RectTransform textRect = textTransform.GetComponent<RectTransform>();
+		Text text = textTransform.GetComponent<Text>();
+		textRect.sizeDelta = new Vector2(text.text.Length * 16f + 5f, textRect.rect.height);
+		RectTransform barRect = bar.GetComponent<RectTransform>();
+		barRect.sizeDelta = new Vector2(text.text.Length * 16f + 5f + 100f, barRect.rect.height);
 	}
 
 	private void UpdateUnlockTimesBarText()
 	{
-		GameObject gameObject = GameObject.Find("Canvas");
-		Text component = gameObject.transform.Find("ButtonContainer/Roll/HardMode/Text").GetComponent<Text>();
-		component.text = PlayerData.Instance.CurrentLevelData.UnlockTimes.ToString();
-		AdjustTextWidth(component.transform.parent);
+		GameObject canvas = GameObject.Find("Canvas");
+		Text unlockTimesText = canvas.transform.Find("ButtonContainer/Roll/HardMode/Text").GetComponent<Text>();
+		unlockTimesText.text = PlayerData.Instance.CurrentLevelData.UnlockTimes.ToString();
+		AdjustTextWidth(unlockTimesText.transform.parent);
 	}
 
 	private void UpdateStepBarText()
@@ -477,28 +477,28 @@ public class Main : MonoBehaviour
 				PlayerData.Instance.CurrentLevelData.UnSavedElapsedStep++;
 				UpdateStepBarText();
 			}
-			Material material2 = material;
-			Material material3 = currentPopDisk.GetComponent<MeshRenderer>().material;
+			Material pushMaterial = material;
+			Material diskMaterial = currentPopDisk.GetComponent<MeshRenderer>().material;
 			if (PlayerData.Instance.CurrentLevelData.UnlockStack != null)
 			{
-				if (material3.name.Contains(DiskMaterialLock.name) && stack.name != PlayerData.Instance.CurrentLevelData.UnlockStack.name)
+				if (diskMaterial.name.Contains(DiskMaterialLock.name) && stack.name != PlayerData.Instance.CurrentLevelData.UnlockStack.name)
 				{
-					material2 = DiskMaterialLock;
+					pushMaterial = DiskMaterialLock;
 				}
 				else
 				{
-					material2 = material;
+					pushMaterial = material;
 				}
 			}
-			if (stack.HanoiPush(currentPopDisk, material2))
+			if (stack.HanoiPush(currentPopDisk, pushMaterial))
 			{
 				Audio_DiskDropdown.volume = PlayerData.Instance.SoundVolume * 0.5f;
 				Audio_DiskDropdown.Play();
-				if (PlayerData.Instance.CurrentLevelData.UnlockStack != null && stack.name == PlayerData.Instance.CurrentLevelData.UnlockStack.name && material3.name.Contains(DiskMaterialLock.name))
+				if (PlayerData.Instance.CurrentLevelData.UnlockStack != null && stack.name == PlayerData.Instance.CurrentLevelData.UnlockStack.name && diskMaterial.name.Contains(DiskMaterialLock.name))
 				{
 					UnlockDisk();
 				}
-				else if (material3.name.Contains(DiskMaterialLock.name))
+				else if (diskMaterial.name.Contains(DiskMaterialLock.name))
 				{
 					PlayerData.Instance.CurrentLevelData.LockedStack = stack;
 				}
@@ -544,51 +544,51 @@ public class Main : MonoBehaviour
 		PillarInit(ref AZone);
 		PillarInit(ref BZone);
 		PillarInit(ref CZone);
-		float num = basePlateRadius / Mathf.Cos(30f * ((float)Math.PI / 180f));
-		float num2 = num * Mathf.Sin(30f * ((float)Math.PI / 180f));
-		CZone.transform.localPosition = new Vector3(0f, 0f, num);
-		AZone.transform.localPosition = new Vector3(0f - basePlateRadius, 0f, 0f - num2);
-		BZone.transform.localPosition = new Vector3(basePlateRadius, 0f, 0f - num2);
-		Transform transform = Plates.transform.Find("Mountain");
-		Transform transform2 = Plates.transform.Find("Rocks");
-		Transform transform3 = Plates.transform.Find("Trees");
-		float num3;
+		float zoneDistance = basePlateRadius / Mathf.Cos(30f * Mathf.Deg2Rad);
+		float zoneBackOffset = zoneDistance * Mathf.Sin(30f * Mathf.Deg2Rad);
+		CZone.transform.localPosition = new Vector3(0f, 0f, zoneDistance);
+		AZone.transform.localPosition = new Vector3(-basePlateRadius, 0f, -zoneBackOffset);
+		BZone.transform.localPosition = new Vector3(basePlateRadius, 0f, -zoneBackOffset);
+		Transform mountain = Plates.transform.Find("Mountain");
+		Transform rocks = Plates.transform.Find("Rocks");
+		Transform trees = Plates.transform.Find("Trees");
+		float sceneryScale;
 		if (PlayerData.Instance.ContinueGame)
 		{
-			num3 = (float)PlayerData.Instance.TheLastLevel / 16f;
+			sceneryScale = PlayerData.Instance.TheLastLevel / 16f;
 		}
 		else
 		{
-			num3 = PlayerData.Instance.CurrentLevel / 16f;
+			sceneryScale = PlayerData.Instance.CurrentLevel / 16f;
 		}
-		if (num3 < 1f)
+		if (sceneryScale < 1f)
 		{
-			num3 = 1f;
+			sceneryScale = 1f;
 		}
-		Vector3 localScale = Vector3.one * num3;
-		transform.localScale = localScale;
-		transform2.localScale = localScale;
-		transform3.localScale = localScale;
+		Vector3 localScale = Vector3.one * sceneryScale;
+		mountain.localScale = localScale;
+		rocks.localScale = localScale;
+		trees.localScale = localScale;
 	}
 
 	private void PillarInit(ref GameObject zone)
 	{
-		Vector3 vector = Vector3.one * (float)(int)PlayerData.Instance.CurrentLevel * 0.1f;
-		vector = new Vector3(vector.x + baseDiskSize, vector.y + baseDiskSize, 1f);
-		Transform transform = zone.transform.Find("BasePlate");
-		transform.transform.localScale = vector;
-		BasePlateBounds.transform.localScale = vector;
+		Vector3 basePlateScale = Vector3.one * PlayerData.Instance.CurrentLevel * 0.1f;
+		basePlateScale = new Vector3(basePlateScale.x + baseDiskSize, basePlateScale.y + baseDiskSize, 1f);
+		Transform basePlate = zone.transform.Find("BasePlate");
+		basePlate.localScale = basePlateScale;
+		BasePlateBounds.transform.localScale = basePlateScale;
 		if (basePlateRadius < 0f)
 		{
 			basePlateRadius = BasePlateBounds.GetComponent<MeshRenderer>().bounds.size.y / 2f;
 		}
-		Transform transform2 = zone.transform.Find("Pillar/Head");
-		transform2.transform.localScale = Vector3.one;
-		Transform transform3 = zone.transform.Find("Pillar/Body");
-		transform3.transform.localScale = Vector3.one;
-		transform3.transform.localScale = new Vector3(transform3.transform.localScale.x + (float)(int)PlayerData.Instance.CurrentLevel * 0.02f, transform3.transform.localScale.y + (float)(int)PlayerData.Instance.CurrentLevel * 0.02f, ((float)(int)PlayerData.Instance.CurrentLevel + 1f + basePlateThickness) * diskThickness);
-		transform2.transform.localScale = new Vector3(transform2.transform.localScale.x + (float)(int)PlayerData.Instance.CurrentLevel * 0.02f, transform2.transform.localScale.y + (float)(int)PlayerData.Instance.CurrentLevel * 0.02f, transform2.transform.localScale.z + (float)(int)PlayerData.Instance.CurrentLevel * 0.02f);
-		transform2.transform.localPosition = new Vector3(transform2.transform.localPosition.x, transform3.transform.localScale.z, transform2.transform.localPosition.z);
+		Transform pillarHead = zone.transform.Find("Pillar/Head");
+		pillarHead.localScale = Vector3.one;
+		Transform pillarBody = zone.transform.Find("Pillar/Body");
+		pillarBody.localScale = Vector3.one;
+		pillarBody.localScale = new Vector3(pillarBody.localScale.x + PlayerData.Instance.CurrentLevel * 0.02f, pillarBody.localScale.y + PlayerData.Instance.CurrentLevel * 0.02f, (PlayerData.Instance.CurrentLevel + 1f + basePlateThickness) * diskThickness);
+		pillarHead.localScale = new Vector3(pillarHead.localScale.x + PlayerData.Instance.CurrentLevel * 0.02f, pillarHead.localScale.y + PlayerData.Instance.CurrentLevel * 0.02f, pillarHead.localScale.z + PlayerData.Instance.CurrentLevel * 0.02f);
+		pillarHead.localPosition = new Vector3(pillarHead.localPosition.x, pillarBody.localScale.z, pillarHead.localPosition.z);
 	}
 
 	private void LevelInit()
@@ -603,21 +603,20 @@ public class Main : MonoBehaviour
 			ProcessStack(PlayerPrefs.GetString(PlayerData.Instance.GetDataKey(PlayerData.StackType.StackC)), PlayerData.Instance.CurrentLevelData.StackC, HanoiType.C);
 			if (PlayerData.Instance.CurrentLevelData.DiskLocked)
 			{
-				PlayerData.MiscKey key = PlayerData.MiscKey.LockedStack;
-				string text = PlayerPrefs.GetString(key.ToString());
-				if (text != null)
+				string lockedStackName = PlayerPrefs.GetString(PlayerData.MiscKey.LockedStack.ToString());
+				if (lockedStackName != null)
 				{
-					if (!(text == "null"))
+					if (lockedStackName != "null")
 					{
-						if (text == "StackA")
+						if (lockedStackName == "StackA")
 						{
 							PlayerData.Instance.CurrentLevelData.LockedStack = PlayerData.Instance.CurrentLevelData.StackA;
 						}
-						else if (text == "StackB")
+						else if (lockedStackName == "StackB")
 						{
 							PlayerData.Instance.CurrentLevelData.LockedStack = PlayerData.Instance.CurrentLevelData.StackB;
 						}
-						else if (text == "StackC")
+						else if (lockedStackName == "StackC")
 						{
 							PlayerData.Instance.CurrentLevelData.LockedStack = PlayerData.Instance.CurrentLevelData.StackC;
 						}
@@ -627,21 +626,20 @@ public class Main : MonoBehaviour
 						PlayerData.Instance.CurrentLevelData.LockedStack = null;
 					}
 				}
-				PlayerData.MiscKey key2 = PlayerData.MiscKey.UnlockStack;
-				string text2 = PlayerPrefs.GetString(key2.ToString());
-				if (text2 != null)
+				string unlockStackName = PlayerPrefs.GetString(PlayerData.MiscKey.UnlockStack.ToString());
+				if (unlockStackName != null)
 				{
-					if (!(text2 == "null"))
+					if (unlockStackName != "null")
 					{
-						if (text2 == "StackA")
+						if (unlockStackName == "StackA")
 						{
 							PlayerData.Instance.CurrentLevelData.UnlockStack = PlayerData.Instance.CurrentLevelData.StackA;
 						}
-						else if (text2 == "StackB")
+						else if (unlockStackName == "StackB")
 						{
 							PlayerData.Instance.CurrentLevelData.UnlockStack = PlayerData.Instance.CurrentLevelData.StackB;
 						}
-						else if (text2 == "StackC")
+						else if (unlockStackName == "StackC")
 						{
 							PlayerData.Instance.CurrentLevelData.UnlockStack = PlayerData.Instance.CurrentLevelData.StackC;
 						}
@@ -655,40 +653,40 @@ public class Main : MonoBehaviour
 			}
 			return;
 		}
-		for (int num = 0; num < PlayerData.Instance.CurrentLevel; num++)
+		for (int i = 0; i < PlayerData.Instance.CurrentLevel; i++)
 		{
-			int diskId = PlayerData.Instance.CurrentLevel - num;
-			GenerateDisk(PlayerData.Instance.CurrentLevelData.StackA, num, diskId, HanoiType.A);
+			int diskId = PlayerData.Instance.CurrentLevel - i;
+			GenerateDisk(PlayerData.Instance.CurrentLevelData.StackA, i, diskId, HanoiType.A);
 		}
 	}
 
 	private void ProcessStack(string strStack, HanoiStack stackX, HanoiType type)
 	{
-		if (!(strStack != string.Empty))
+		if (strStack == string.Empty)
 		{
 			return;
 		}
-		string[] array = strStack.Split(',');
-		for (int i = 0; i < array.Length; i++)
+		string[] diskIds = strStack.Split(',');
+		for (int i = 0; i < diskIds.Length; i++)
 		{
-			int diskId = Convert.ToInt32(array[array.Length - (i + 1)]);
+			int diskId = Convert.ToInt32(diskIds[diskIds.Length - (i + 1)]);
 			GenerateDisk(stackX, i, diskId, type);
 		}
 	}
 
 	private void GenerateDisk(HanoiStack stack, int idx, int diskId, HanoiType type)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(OraginalDisk);
-		stack.HanoiPush(gameObject, DiskMaterialC);
-		gameObject.transform.localPosition = default(Vector3);
-		gameObject.transform.position += Vector3.up * diskThickness * (float)idx;
-		gameObject.transform.localScale = new Vector3(sizeStep * (float)diskId + baseDiskSize, sizeStep * (float)diskId + baseDiskSize, 1f);
-		gameObject.name = "Hanoi_" + diskId;
-		Disk component = gameObject.GetComponent<Disk>();
-		component.Index = diskId;
-		component.type = HanoiType.C;
-		component.parentStack = stack;
-		ZoneCollider component2 = gameObject.GetComponent<ZoneCollider>();
-		component2.type = type;
+		GameObject diskObject = UnityEngine.Object.Instantiate(OraginalDisk);
+		stack.HanoiPush(diskObject, DiskMaterialC);
+		diskObject.transform.localPosition = Vector3.zero;
+		diskObject.transform.position += Vector3.up * diskThickness * idx;
+		diskObject.transform.localScale = new Vector3(sizeStep * diskId + baseDiskSize, sizeStep * diskId + baseDiskSize, 1f);
+		diskObject.name = "Hanoi_" + diskId;
+		Disk disk = diskObject.GetComponent<Disk>();
+		disk.Index = diskId;
+		disk.type = HanoiType.C;
+		disk.parentStack = stack;
+		ZoneCollider zoneCollider = diskObject.GetComponent<ZoneCollider>();
+		zoneCollider.type = type;
 	}
 }
