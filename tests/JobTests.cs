@@ -5,7 +5,7 @@ using Xunit;
 using static PlayedGame;
 
 /// <summary>
-/// One test for each job a player can play, jobs 1 to 14, through play/ as the player runs it.
+/// One test for each thing a player can do, through play/ as the player runs it.
 /// </summary>
 public class JobTests : IDisposable
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 15: the scripts that log what they compute, started the way the engine starts them.
+/// The scripts that log what they compute, started the way the engine starts them.
 /// </summary>
 [Collection("Engine")]
 public class ScriptTests

@@ -12,7 +12,7 @@ public class CameraControl : MonoBehaviour
     [HideInInspector]
     public float OriginalMaxY;
     public float InchingCheck;
-    UIEvent UIEventScrpit;
+    UIEvent UIEventScript;
     /// <summary>
     /// 输入被按下。
     /// </summary>
@@ -21,7 +21,7 @@ public class CameraControl : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        UIEventScrpit = GameObject.Find("Canvas").GetComponent<UIEvent>();
+        UIEventScript = GameObject.Find("Canvas").GetComponent<UIEvent>();
         Plates = GameObject.Find("Hanoi/Plates").gameObject;
         OriginalMaxY = MaxY;
     }
@@ -34,7 +34,7 @@ public class CameraControl : MonoBehaviour
             return;
         }
 
-        if (UIEventScrpit.PrepareCountDownNumber > 0)
+        if (UIEventScript.PrepareCountDownNumber > 0)
         {
 
         }
@@ -47,7 +47,7 @@ public class CameraControl : MonoBehaviour
 
         if (!Main.CameraReseting)
         {
-            UIEventScrpit.ShowCountDownPanel();
+            UIEventScript.ShowCountDownPanel();
         }
     }
 

@@ -71,9 +71,7 @@ public class HanoiStack : System.Collections.Stack
     // 或返回柱子顶部的对象，但不拿取。
     public GameObject HanoiPeek()
     {
-        GameObject returnValue = null;
-        returnValue = Peek() as GameObject;
-        return returnValue;
+        return Peek() as GameObject;
     }
 
     /// <summary>

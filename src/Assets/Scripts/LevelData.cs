@@ -40,7 +40,7 @@ public class LevelData
     {
         get
         {
-            currentEnergy = PlayerPrefs.GetFloat(PlayerData.Instance.GetDataKey(PlayerData.InfoBarKey.CurrentEnergy), 9000);
+            currentEnergy = PlayerPrefs.GetFloat(PlayerData.Instance.GetDataKey(PlayerData.InfoBarKey.CurrentEnergy), PlayerData.FullEnergy);
             return currentEnergy;
         }
         set
@@ -153,8 +153,7 @@ public class LevelData
     /// </summary>
     public void SaveLockStackData()
     {
-        PlayerData.MiscKey key = PlayerData.MiscKey.LockedStack;
-        PlayerPrefs.SetString(key.ToString(), LockedStack != null ? LockedStack.name : "null");
+        PlayerPrefs.SetString(PlayerData.MiscKey.LockedStack.ToString(), LockedStack != null ? LockedStack.name : "null");
         PlayerPrefs.SetString(PlayerData.MiscKey.UnlockStack.ToString(), UnlockStack != null ? UnlockStack.name : "null");
     }
 

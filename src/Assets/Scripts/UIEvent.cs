@@ -932,10 +932,10 @@ public class UIEvent : MonoBehaviour
     {
         int index = int.Parse(LevelText.text) + value;
 
-        if(index < 3)
-            index = 3;
-        if(index > 64)
-            index = 64;
+        if(index < PlayerData.MinLevel)
+            index = PlayerData.MinLevel;
+        if(index > PlayerData.MaxLevel)
+            index = PlayerData.MaxLevel;
 
 
 

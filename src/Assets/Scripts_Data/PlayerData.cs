@@ -323,7 +323,7 @@ public class PlayerData
 	{
 		get
 		{
-			return (int)Mathf.Pow( 2.0f, (float)CurrentLevel ) - 1;
+			return (int)Mathf.Pow( 2.0f, CurrentLevel ) - 1;
 		}
 	}
 	
